@@ -100,9 +100,8 @@ namespace Ixlelin.UserPanel {
             _Captions.ZZLiveBlock = this.ZZLiveBlock;
 
             foreach (AttributeMapping objMapping in objZZQLite.AttributeMappings) {
-                AttributeMapping objM = (AttributeMapping)objMapping;
-                objM.Caption = _Captions.Caption(this.UID_CODE, objM.Caption);
-                _WXFLite.XDeclare(objM);
+                objMapping.Caption = _Captions.Caption(this.UID_CODE, objMapping.Caption);
+                _WXFLite.XDeclare(objMapping);
             }
 
             _WXFLite.XDeclareFinal();
@@ -111,8 +110,7 @@ namespace Ixlelin.UserPanel {
                 _WXFLite.AddNew();
                 Int32 i = 0;
                 foreach (AttributeMapping objMapping in objZZQLite.AttributeMappings) {
-                    AttributeMapping objM = (AttributeMapping)objMapping;
-                    _WXFLite[objM.Name] = objQueryRows[i];
+                    _WXFLite[objMapping.Name] = objQueryRows[i];
                     i++;
                 }
 
