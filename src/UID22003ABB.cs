@@ -81,13 +81,13 @@ namespace Ixlelin.UserPanel {
             objZZQLite = objZZSQLStatement.oZZQLite;
             objZZQLite.ZZLiveBlock = this.ZZLiveBlock;
 
-            String strV = "";
+            String strFieldName = "";
             foreach (ZZMapping objZZMapping in objZZRefx.Ref_Mapping) {
-                strV = "Txt_" + objZZMapping.ACCESS_TABLE_NAME + "_" + objZZMapping.ACCESS_COLUMN_NAME;
-                ZZTrace.Debug(ZFILE_NAME, strV);
-                ZZTrace.Debug(ZFILE_NAME, objZZMapping.COLUMN_NAME + ZZGeneral.XRequest(strV));
-                string strValue = ZZGeneral.XRequest(strV);
-                _WXFLite.Variable("XWhere." + objZZMapping.TABLE_NAME + "." + objZZMapping.COLUMN_NAME, ZZGeneral.XRequest(strV));
+                strFieldName = "Txt_" + objZZMapping.ACCESS_TABLE_NAME + "_" + objZZMapping.ACCESS_COLUMN_NAME;
+                ZZTrace.Debug(ZFILE_NAME, strFieldName);
+                ZZTrace.Debug(ZFILE_NAME, objZZMapping.COLUMN_NAME + ZZGeneral.XRequest(strFieldName));
+                string strValue = ZZGeneral.XRequest(strFieldName);
+                _WXFLite.Variable("XWhere." + objZZMapping.TABLE_NAME + "." + objZZMapping.COLUMN_NAME, ZZGeneral.XRequest(strFieldName));
                 objZZQLite.AddXWhereClause(objZZMapping.TABLE_NAME, objZZMapping.COLUMN_NAME, strValue);
             }
 
