@@ -1,4 +1,4 @@
-// The start: does the web host's part, serving one request's query string to the task UID22003ABB and printing its WXF.
+// Does the web host's part: serves one request's query string to the task UID22003ABB and prints its WXF.
 namespace Ixlelin.UserPanel {
     using System;
     using System.IO;
